@@ -115,10 +115,11 @@ public class SceneManager : Singleton<SceneManager>
 	{
 		lock (loadSceneLock)
 		{
-			// A quit that was cancelled during the load is carried out now, and the scene state is
-			// left untouched.
+			// A quit that was cancelled during the load is carried out now. IsLoading is cleared first,
+			// so OnApplicationQuit lets it through; the scenes are left untouched.
 			if (ApplicationIsQuitting)
 			{
+				IsLoading = false;
 				Application.Quit();
 				return;
 			}

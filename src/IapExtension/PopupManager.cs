@@ -47,7 +47,7 @@ namespace IapExtension
 
 				lock( _updatePopupDictLock )
 				{
-					if( _popupDict.TryGetValue( popupName, out popup ) )
+					if( _popupDict.TryGetValue( popupName, out popup ) && popup != null )
 					{
 						// 取出popup的脚本
 						popupScript = popup.GetComponent<T>();
@@ -74,6 +74,8 @@ namespace IapExtension
 							Debug.LogWarning( "The popup component is missing core component. PrefabPath = " + prefabPath );
 							return null;
 						}
+
+						_popupDict[popupName] = popup;
 					}
 						
 					// 获得此物体的Parent

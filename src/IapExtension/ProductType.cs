@@ -1,0 +1,9 @@
+namespace IapExtension
+{
+	public enum ProductType
+	{
+		None,
+		Gem,
+		Theme
+	}
+}
