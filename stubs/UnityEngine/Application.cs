@@ -30,13 +30,12 @@ namespace UnityEngine
 
 		public static void LoadLevel(int index)
 		{
-			Host.levelToLoad = new AsyncOperation(index.ToString());
+			Host.levelToLoad = new AsyncOperation(index.ToString()) { progress = 0.9f };
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			Host.levelToLoad = new AsyncOperation(levelName);
-			Host.levelToLoad.progress = 0f;
 			return Host.levelToLoad;
 		}
 	}
@@ -51,7 +50,6 @@ namespace UnityEngine
 		internal AsyncOperation(string level)
 		{
 			this.level = level;
-			progress = 0.9f;
 		}
 
 		public float progress { get; internal set; }

@@ -33,7 +33,7 @@ namespace UnityEngine
 		static int frame;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-		public static string PrefsFile { get; private set; }
+		internal static string PrefsFile { get; private set; }
 
 		/// <summary>
 		/// The last level loaded, by index or name.
@@ -71,12 +71,6 @@ namespace UnityEngine
 			levelToLoad = null;
 			HasQuit = false;
 			keyToRelease = KeyCode.None;
-		}
-
-		public static void SetScreen(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
 		}
 
 		public static void Frame()
