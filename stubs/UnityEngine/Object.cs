@@ -53,22 +53,12 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original);
 		}
 
+		/// <summary>
+		/// Destroys a GameObject with its children at once.
+		/// </summary>
 		public static void Destroy(Object obj)
 		{
-			if (obj is GameObject go)
-			{
-				go.DestroyTree();
-			}
-			else if (obj is Component component && !component.destroyed)
-			{
-				if (component is Behaviour behaviour)
-				{
-					behaviour.SendDisable();
-					Host.Send(behaviour, "OnDestroy");
-				}
-				component.gameObject.components.Remove(component);
-				component.destroyed = true;
-			}
+			((GameObject)obj).DestroyTree();
 		}
 
 		public static void DontDestroyOnLoad(Object target)
