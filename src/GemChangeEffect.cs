@@ -37,6 +37,8 @@ public class GemChangeEffect : MonoBehaviour
 
 	private void InternalPlayEffect()
 	{
+		CancelInvoke( "OnEffectFinished" );
+		
 		NGUITools.SetActive( this.gameObject, true );
 		
 		transform.localPosition = Vector3.zero;

@@ -43,7 +43,12 @@ public class ResourceManager : Singleton<ResourceManager>
 		GameObject pResource = LoadPrefab(prefab);
 		if (pResource != null)
 		{
-			return pResource.GetComponent<T>();
+			T pComponent = pResource.GetComponent<T>();
+			if (pComponent == null)
+			{
+				Destroy(pResource);
+			}
+			return pComponent;
 		}
 		return null;
 	}

@@ -75,6 +75,11 @@ namespace UnityEngine
 			Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.time + time });
 		}
 
+		public void CancelInvoke(string methodName)
+		{
+			Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+		}
+
 		public void StartCoroutine(IEnumerator routine)
 		{
 			Host.StartCoroutine(this, routine);
