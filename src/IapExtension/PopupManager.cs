@@ -34,6 +34,7 @@ namespace IapExtension
 				if( popupScript == null )
 				{
 					Debug.LogWarning( "The popup component is missing core component. PrefabPath = " + prefabPath );
+					UnityEngine.Object.Destroy( popup );
 					return null;
 				}
 
@@ -72,6 +73,7 @@ namespace IapExtension
 						if( popupScript == null )
 						{
 							Debug.LogWarning( "The popup component is missing core component. PrefabPath = " + prefabPath );
+							UnityEngine.Object.Destroy( popup );
 							return null;
 						}
 
