@@ -8,7 +8,7 @@ public class SceneManager : Singleton<SceneManager>
 	private object loadSceneLock = new object();
 
 	private string preSceneId = null;
-	private string curSceenId = null;
+	private string curSceneId = null;
 
 	#endregion
 
@@ -69,7 +69,7 @@ public class SceneManager : Singleton<SceneManager>
 
 	#region Methods
 
-	public void EnterScene(string sceneId, bool showLodingScene = true)
+	public void EnterScene(string sceneId, bool showLoadingScene = true)
 	{
 		// Cheap early-out; the check is repeated under the lock so two callers cannot both start a
 		// load.
@@ -90,15 +90,15 @@ public class SceneManager : Singleton<SceneManager>
 			SceneToLoad = sceneId;
 			// The history moves when the load starts, so BackScene targets the scene entered
 			// before this request.
-			preSceneId = curSceenId;
-			curSceenId = sceneId;
+			preSceneId = curSceneId;
+			curSceneId = sceneId;
 
 			Debugger.Log("Entering scene: " + sceneId);
-			StartCoroutine(AsyncLoadLevel(SceneToLoad, showLodingScene));
+			StartCoroutine(AsyncLoadLevel(SceneToLoad, showLoadingScene));
 		}
 	}
 
-	public void BackScene(bool showLodingScene = true)
+	public void BackScene(bool showLoadingScene = true)
 	{
 		// Still null until a second scene has been entered.
 		if (preSceneId == null)
@@ -107,7 +107,7 @@ public class SceneManager : Singleton<SceneManager>
 			return;
 		}
 
-		EnterScene(preSceneId, showLodingScene);
+		EnterScene(preSceneId, showLoadingScene);
 	}
 
 	// Called when the async operation is finished.
