@@ -193,8 +193,8 @@ namespace IapExtension
             var encryptedTime = PlayerPrefs.GetString(KEY_REWARD_TIMESTAMP, String.Empty);
             if (string.IsNullOrEmpty(encryptedTime))
             {
-                var encrtptedValue = new EncryptedData<DateTime>(DateTime.Now);
-                PlayerPrefs.SetString(KEY_REWARD_TIMESTAMP, encrtptedValue.EncryptedValue);
+                var encryptedValue = new EncryptedData<DateTime>(DateTime.Now);
+                PlayerPrefs.SetString(KEY_REWARD_TIMESTAMP, encryptedValue.EncryptedValue);
                 Invoke("UpdateReward", REWARD_UPDATE_INTERVAL);
                 return;
             }
@@ -292,7 +292,7 @@ namespace IapExtension
         {
             var expiration = GetRewardRemainingTime();
             string expirationString;
-            if (expiration.TotalSeconds > 10)
+            if (expiration.TotalSeconds > REWARD_UPDATE_INTERVAL)
             {
                 expirationString = GetTimeSpanString(expiration);
             }
@@ -583,12 +583,12 @@ namespace IapExtension
                 switch (data.ProductType)
                 {
                     case ProductType.Gem:
-                        var icon = Math.Max(1, (int)(((float)(gemIterator + 1) / (float)gemCount) * PRODUCTICON_COUNT_GEM));
+                        var icon = Math.Max(1, (int)(((float)(gemIterator + 1) / gemCount) * PRODUCTICON_COUNT_GEM));
                         data.ProductIcon = string.Format(PRODUCTICON_GEM, icon);
                         gemIterator++;
                         break;
                     case ProductType.Theme:
-                        data.ProductIcon = string.Format(THEMEID, themeIterator + 1);
+                        data.ProductIcon = string.Format(PRODUCTICON_THEME, themeIterator + 1);
                         data.Tag = string.Format(THEMEID, themeIterator + 1);
                         themeIterator++;
                         break;
@@ -730,8 +730,8 @@ namespace IapExtension
             }
             count++;
 
-            var encryptedData1 = new EncryptedData<int>(count);
-            PlayerPrefs.SetString(key, encryptedData1.EncryptedValue);
+            var newEncryptedCount = new EncryptedData<int>(count);
+            PlayerPrefs.SetString(key, newEncryptedCount.EncryptedValue);
             return count;
         }
 
@@ -840,7 +840,7 @@ namespace IapExtension
         }
         #endregion
 
-        #region Notify Hanlder
+        #region Notify Handler
 
         void OnGemChanged(int val, int inc)
         {
