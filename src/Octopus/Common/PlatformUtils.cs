@@ -6,7 +6,7 @@ namespace Octopus.Common
 {
     public static class PlatformUtils
     {
-        #region json
+        #region Markers
         /// <summary>
         /// Both markers contain parentheses, which are outside the Base64 alphabet, so they can
         /// never be mistaken for an encoded value.
@@ -75,25 +75,25 @@ namespace Octopus.Common
             }
             // Every value written by CreateParamString is non-empty, so dropping empty entries
             // loses nothing from that output.
-            string[] strArray = paramString.Split(ParamStringSeparators, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < strArray.Length; i++)
+            string[] values = paramString.Split(ParamStringSeparators, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < values.Length; i++)
             {
-                string str2 = strArray[i];
-                if (str2 == MarkNull)
+                string token = values[i];
+                if (token == MarkNull)
                 {
-                    strArray[i] = null;
+                    values[i] = null;
                 }
-                else if (str2 == MarkEmpty)
+                else if (token == MarkEmpty)
                 {
-                    strArray[i] = string.Empty;
+                    values[i] = string.Empty;
                 }
                 else
                 {
                     // A token that is not valid Base64 throws FormatException here.
-                    strArray[i] = Encoding.UTF8.GetString(Convert.FromBase64String(str2));
+                    values[i] = Encoding.UTF8.GetString(Convert.FromBase64String(token));
                 }
             }
-            return strArray;
+            return values;
         }
         #endregion
     }
