@@ -30,7 +30,7 @@ public class ResourceManager : Singleton<ResourceManager>
 		GameObject pResource = Resources.Load("Prefabs/" + prefab) as GameObject;
 		if (pResource != null)
 		{
-			return Instantiate(pResource) as GameObject;
+			return Instantiate(pResource);
 		}
 		return null;
 	}
@@ -40,13 +40,13 @@ public class ResourceManager : Singleton<ResourceManager>
 	/// </summary>
 	public T LoadPrefab<T>(string prefab) where T : MonoBehaviour
 	{
-		GameObject pResource = LoadPrefab(prefab);
-		if (pResource != null)
+		GameObject pInstance = LoadPrefab(prefab);
+		if (pInstance != null)
 		{
-			T pComponent = pResource.GetComponent<T>();
+			T pComponent = pInstance.GetComponent<T>();
 			if (pComponent == null)
 			{
-				Destroy(pResource);
+				Destroy(pInstance);
 			}
 			return pComponent;
 		}
