@@ -85,9 +85,9 @@ namespace IapExtension
 					{
 						// 这里为了解决预览Popup缺少UIRoot问题
 						// Hack: 优先使用list的第一个作为选定目标
-						UIRoot temp = ( UIRoot.list.Count > 0 ? UIRoot.list[0] : null );
+						UIRoot uiRoot = ( UIRoot.list.Count > 0 ? UIRoot.list[0] : null );
 					
-						if( temp == null )
+						if( uiRoot == null )
 						{
 							Debug.LogWarning( "No UIRoot found in the scene. Popup positioning may be incorrect." );
 						}
@@ -99,7 +99,7 @@ namespace IapExtension
 							Quaternion originalRotation = popup.transform.localRotation;
 							Vector3 originalScale = popup.transform.localScale;
 
-							popup.transform.parent = temp.gameObject.transform;
+							popup.transform.parent = uiRoot.gameObject.transform;
 
 							// 还原变换
 							popup.transform.localPosition = originalPosition;
