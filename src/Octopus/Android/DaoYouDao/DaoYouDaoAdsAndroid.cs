@@ -99,12 +99,12 @@ namespace Octopus.Android.DaoYouDao
 		/// <summary>
 		/// Both flags are passed unchanged to the native setter in a single call.
 		/// </summary>
-		public void SetFuChuangWaitanSettings (bool enableFuChaung, bool enableWaiTan)
+		public void SetFuChuangWaitanSettings (bool enableFuChuang, bool enableWaiTan)
 		{
 			Debug.Log ("DaoYouDaoAdsAndroid:SetFuChuangWaitanSettings");
 			
 			try {
-				daoYouDaoAdsClass.CallStatic ("setFuChuangWaitanSettings", enableFuChaung, enableWaiTan);
+				daoYouDaoAdsClass.CallStatic ("setFuChuangWaitanSettings", enableFuChuang, enableWaiTan);
 			} catch (System.Exception exception) {
 				UnityEngine.Debug.LogException (exception);
 			}
