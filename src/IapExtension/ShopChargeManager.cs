@@ -730,8 +730,8 @@ namespace IapExtension
             }
             count++;
 
-            var newEncryptedCount = new EncryptedData<int>(count);
-            PlayerPrefs.SetString(key, newEncryptedCount.EncryptedValue);
+            var encryptedData1 = new EncryptedData<int>(count);
+            PlayerPrefs.SetString(key, encryptedData1.EncryptedValue);
             return count;
         }
 

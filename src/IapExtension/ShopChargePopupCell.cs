@@ -66,11 +66,11 @@ namespace IapExtension
                 {
                     var expireDate = Singleton<ShopChargeManager>.Instance.GetExpireDateForTheme(data.Tag);
                     var timespan = expireDate - DateTime.Now;
-                    var daysLeft = timespan.Ticks > 0 ? (timespan.Days + 1) : 0;
-                    if (daysLeft > 0)
+                    var time = timespan.Ticks > 0 ? (timespan.Days + 1) : 0;
+                    if (time > 0)
                     {
                         NGUITools.SetActive(timeLeftLabel.gameObject, true);
-                        timeLeftLabel.text = string.Format("剩余{0}天", daysLeft);
+                        timeLeftLabel.text = string.Format("剩余{0}天", time);
                     }
                     else
                     {

@@ -59,9 +59,9 @@ namespace Octopus.Android.MMarket
 			Debug.Log ("MMarketAndroid:OnBillingFinish: " + (result ?? "(null)"));
 		
 			if (OnBillingFinishEvent != null) {
-				var parts = result.Split (';');
-				var success = bool.Parse (parts [0]);
-				var paycode = parts.Length > 1 ? parts [1] : null;
+				var sp = result.Split (';');
+				var success = bool.Parse (sp [0]);
+				var paycode = sp.Length > 1 ? sp [1] : null;
 				OnBillingFinishEvent (success, paycode);
 			}
 		}
